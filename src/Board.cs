@@ -103,7 +103,7 @@ public class Board : MonoBehaviour
 					if (isSelecting) {
 						SetCurrentBlockPos (worldPosition);
 					} else {
-						if (gameControlMode == GameController.GameControlMode.Directly) {
+						if (gameControlMode == GameController.GameControlMode.Domino) {
 							RectTransform rtt = currentBlock.GetComponent<RectTransform> ();
 							Debug.Log ("======= Inside");
 							touchDelta = currentBlockController.GetFirstTileWorldPosition () - worldPosition;
@@ -114,7 +114,7 @@ public class Board : MonoBehaviour
 					break;
 				case TouchPhase.Ended:
 					Debug.Log ("==== TOUCH END ====");
-					if (isSelecting || (!isSelecting && !isMoving && gameControlMode == GameController.GameControlMode.Directly)) {
+					if (isSelecting || (!isSelecting && !isMoving && gameControlMode == GameController.GameControlMode.Domino)) {
 						Debug.Log ("DROP");
 						ConfirmSelectedPos ();
 						touchDelta = Vector3.zero;

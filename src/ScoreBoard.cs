@@ -32,7 +32,7 @@ public class ScoreBoard : MonoBehaviour
 		}
 		else
 		{
-			next.GetComponent<Block>().InitBlock();
+			next.GetComponent<Block>().InitBlock(null);
 		}
 		
 		if (GameController.gameMode == GameController.GameMode.Master || GameController.tutorialMode)
