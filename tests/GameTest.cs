@@ -41,10 +41,11 @@ public class GameTest : IDisposable
 		host = new Host(dataPath);
 	}
 
-	// a later start: the first showed the tutorial
+	// a later start, after a first that showed the tutorial and left no flag in a new run
 	protected void StartAtMenu()
 	{
 		FirstStart();
+		GameController.tutorialMode = false;
 		FirstStart();
 	}
 

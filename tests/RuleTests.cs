@@ -33,13 +33,12 @@ public class RuleTests : GameTest
 	[Fact]
 	public void ABestIsKeptOnlyWhenBeatenForItsBoardSize()
 	{
-		StartGame("ButtonClassic", 20);
-		Data.bestScoreClassic[0] = 1000000;
-		Data.bestScoreClassic[1] = 7;
+		StartGame("ButtonClassic", 20, "Button5");
+		Data.bestScoreClassic[0] = 7;
+		Data.bestScoreClassic[1] = 1000000;
 		PlayToGameOver();
-		Assert.Equal(1000000, Data.bestScoreClassic[0]);
-		Assert.Equal(Block.currentBlockIndex, Data.bestCountClassic[0]);
-		Assert.Equal(new[] { 1000000, 7, 0 }, Data.bestScoreClassic);
+		Assert.Equal(new[] { 7, 1000000, 0 }, Data.bestScoreClassic);
+		Assert.Equal(new[] { 0, Block.currentBlockIndex, 0 }, Data.bestCountClassic);
 		Assert.Equal(new[] { 0, 0, 0 }, Data.bestScoreMaster);
 	}
 
