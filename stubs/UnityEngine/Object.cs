@@ -154,6 +154,7 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
+	// a running coroutine, or an Invoke waiting for its time when method is set
 	public class Coroutine
 	{
 		internal MonoBehaviour owner;
