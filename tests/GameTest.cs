@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -136,7 +137,7 @@ public class GameTest : IDisposable
 	// each score label that shows while the game runs for the given time
 	protected string[] ScoreLabels(float seconds)
 	{
-		System.Collections.Generic.List<ScoreLabel> labels = new System.Collections.Generic.List<ScoreLabel>();
+		List<ScoreLabel> labels = new List<ScoreLabel>();
 		for (int frame = 0; frame < seconds * 60; frame++) {
 			host.player.Frame();
 			labels.AddRange(Object.FindObjectsOfType<ScoreLabel>().Except(labels));
