@@ -12,6 +12,9 @@ public class Host
 {
 	public readonly Player player;
 
+	// how many words each command takes after its name
+	static readonly Dictionary<string, int> argumentCounts = new Dictionary<string, int> { { "click", 1 }, { "tap", 2 }, { "drag", 4 }, { "wait", 1 } };
+
 	public Host(string dataPath)
 	{
 		player = new Player(SceneTable.scenes, SceneTable.resources, dataPath);
@@ -23,6 +26,9 @@ public class Host
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		float[] numbers = words.Skip(1).Select(w => float.TryParse(w, out float n) ? n : 0).ToArray();
+		if (words.Length > 0 && words.Length - 1 < argumentCounts.GetValueOrDefault(words[0])) {
+			throw new ArgumentException(words[0] + " needs " + argumentCounts[words[0]] + " arguments");
+		}
 		switch (words.FirstOrDefault()) {
 		case "click":
 			Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == words[1]);

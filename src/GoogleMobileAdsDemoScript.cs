@@ -79,6 +79,9 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 	private void RequestInterstitial()
 	{
 		string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+		if (interstitial != null) {
+			interstitial.Destroy();
+		}
 
 			// Create an interstitial.
 		interstitial = new InterstitialAd(adUnitId);
@@ -105,12 +108,11 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 		}
 
 		if (interstitial != null && interstitial.IsLoaded()) {
+			interstitial.Show();
 		} else {
 			RequestInterstitial();
 			print("Interstitial is not ready yet.");
 		}
-		
-		interstitial.Show();
 	}
 	
 	void OnDestroy()
