@@ -104,7 +104,6 @@ public class Board : MonoBehaviour
 						SetCurrentBlockPos (worldPosition);
 					} else {
 						if (gameControlMode == GameController.GameControlMode.Domino) {
-							RectTransform rtt = currentBlock.GetComponent<RectTransform> ();
 							Debug.Log ("======= Inside");
 							touchDelta = currentBlockController.GetFirstTileWorldPosition () - worldPosition;
 							isInside = true;
@@ -162,8 +161,6 @@ public class Board : MonoBehaviour
 	{
 
 		tilesToCollapse = new ArrayList ();
-
-		Bounds orthoBounds = Utilities.OrthographicBounds ();
 
 		RectTransform boardRectTransform = GetComponent<RectTransform> ();
 
@@ -333,9 +330,6 @@ public class Board : MonoBehaviour
 		// Set parent for block
 		block.transform.SetParent (transform, true);
 
-		Hashtable param = new Hashtable ();
-		param.Add ("initCol", toCol);
-
 		iTween.MoveTo (block, iTween.Hash (
 			"position", transform.TransformPoint (blockController.GetBlockPosition (posInPixel)), 
 			"time", 0.2f, "easeType", iTween.EaseType.linear));
@@ -393,12 +387,12 @@ public class Board : MonoBehaviour
 				bool isPosFound = false;
 
 				for (int i = 0; i < blockController.matrix.GetLength (1); i++) {
-					int row = firstTileCol + i;
-					int col = posRow - 1;
-					if (row < 0 || row > nCol - 1) {
+					int col = firstTileCol + i;
+					int row = posRow - 1;
+					if (col < 0 || col > nCol - 1) {
 						break;
 					}
-					if ((col >= 0 && matrixFill [col, row] != null) || col < 0) {
+					if ((row >= 0 && matrixFill [row, col] != null) || row < 0) {
 						isPosFound = true;
 					}
 				}
