@@ -137,9 +137,8 @@ public class BoardMenu : MonoBehaviour
 	{
 		Firebase.Analytics.FirebaseAnalytics.LogEvent( "home_click_choose_classic" );
 		GameData sharedGameData = GameData.getSharedGamedata();
-		int i = (int)GameController.GameMode.Classic;
-		GameController.gameMode = (GameController.GameMode)i;
-		sharedGameData.gameMode = (GameController.GameMode)i;
+		GameController.gameMode = GameController.GameMode.Classic;
+		sharedGameData.gameMode = GameController.GameMode.Classic;
 		GameController.tutorialMode = false;
 		DropBoard(false);
 	}
@@ -148,9 +147,8 @@ public class BoardMenu : MonoBehaviour
 	{
 		Firebase.Analytics.FirebaseAnalytics.LogEvent( "home_click_choose_following" );
 		GameData sharedGameData = GameData.getSharedGamedata();
-		int i = (int)GameController.GameMode.Following;
-		GameController.gameMode = (GameController.GameMode)i;
-		sharedGameData.gameMode = (GameController.GameMode)i;
+		GameController.gameMode = GameController.GameMode.Following;
+		sharedGameData.gameMode = GameController.GameMode.Following;
 		GameController.tutorialMode = false;
 		DropBoard(false);
 	}
@@ -159,9 +157,8 @@ public class BoardMenu : MonoBehaviour
 	{
 		Firebase.Analytics.FirebaseAnalytics.LogEvent( "home_click_choose_master" );
 		GameData sharedGameData = GameData.getSharedGamedata();
-		int i = (int)GameController.GameMode.Master;
-		GameController.gameMode = (GameController.GameMode)i;
-		sharedGameData.gameMode = (GameController.GameMode)i;
+		GameController.gameMode = GameController.GameMode.Master;
+		sharedGameData.gameMode = GameController.GameMode.Master;
 		GameController.tutorialMode = false;
 		DropBoard(false);
 	}

@@ -309,7 +309,7 @@ public class GameController : MonoBehaviour
 	private void RunAniationNumWhites()
 	{
 		float timeCount = 0.5f;
-		StartCoroutine(Utilities.CoroutineIncreasePoint(boxAction.canvasGameOverFollowing.textWhiteCount, timeCount, 0, (int)numWhiteTiles));		
+		StartCoroutine(Utilities.CoroutineIncreasePoint(boxAction.canvasGameOverFollowing.textWhiteCount, timeCount, 0, numWhiteTiles));		
 	}
 
 	private void RunAniationMoves()
@@ -317,7 +317,7 @@ public class GameController : MonoBehaviour
 		AudioManager.StopSoundLoop();
 		AudioManager.PlaySoundLoop(AudioManager.Instance().pointsRun);
 		float timeCount = 0.5f;
-		StartCoroutine(Utilities.CoroutineIncreasePoint(boxAction.canvasGameOver.textBlockCount, timeCount, 0, (int)Block.currentBlockIndex));
+		StartCoroutine(Utilities.CoroutineIncreasePoint(boxAction.canvasGameOver.textBlockCount, timeCount, 0, Block.currentBlockIndex));
 	}
 
 
@@ -326,7 +326,7 @@ public class GameController : MonoBehaviour
 		AudioManager.StopSoundLoop();
 		if (gameData.isAdmobEnable)
 		{
-			GameObject admob = GameObject.Find("Admob") as GameObject; 
+			GameObject admob = GameObject.Find("Admob"); 
 			admob.GetComponent<GoogleMobileAdsDemoScript>().ShowInterstitial();
 		}
 
@@ -546,7 +546,7 @@ public class GameController : MonoBehaviour
 		int[] currentScores = GameData.GetHighScoreList(gameMode);
 		if (index < currentScores.Length && currentScore > currentScores[index])
 		{
-			currentScores[index] = (int)currentScore;
+			currentScores[index] = currentScore;
 		}
 
 		int[] currentMoveScores = GameData.GetMoveHighScoreList(gameMode);
@@ -558,7 +558,7 @@ public class GameController : MonoBehaviour
 		string leaderboardID = GameData.GetLeaderboardID(gameMode, gameData.boardSize);
 		if (Social.localUser.authenticated)
 		{
-			Social.ReportScore((int)currentScore, leaderboardID, success => {
+			Social.ReportScore(currentScore, leaderboardID, success => {
 				if (success)
 				{
 					Debug.Log("Success");
