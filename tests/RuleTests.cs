@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on.
+// The rules that play rests on.
 public class RuleTests : GameTest
 {
 	[Fact]

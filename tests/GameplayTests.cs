@@ -4,8 +4,8 @@ using UnityEngine.Purchasing;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// One test for each job in the design.
-public class JobTests : GameTest
+// One test for each thing the player can do.
+public class GameplayTests : GameTest
 {
 	[Fact]
 	public void FirstStartOpensTheTutorialLaterStartsTheMenu()
